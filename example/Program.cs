@@ -34,7 +34,7 @@ public static class Program
         PlayerLoop.Frame();
     }
 
-    static void Build()
+    public static void Build()
     {
         GameObject gm = new GameObject("GameManager");
         GameManager manager = gm.AddComponent<GameManager>();

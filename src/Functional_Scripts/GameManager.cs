@@ -99,7 +99,7 @@ public class GameManager : MonoBehaviour {
             foreach (Transform childTransform in hand.transform)
             {
                 //the 1st time Update() is called, the "New Game Object child will be deleted, which is when this null check comes into play
-                if (childTransform != null && childTransform != GameObject.Find("New Game Object"))
+                if (childTransform != null && childTransform.gameObject != GameObject.Find("New Game Object"))
                 {
                     childTransform.gameObject.GetComponent<Draggable>().enabled = true;
                     childTransform.gameObject.GetComponent<Draggable>().isDraggable = false;
@@ -132,11 +132,16 @@ public class GameManager : MonoBehaviour {
 			foreach (Transform childTransform in hand.transform)
 			{
 				//the 1st time Update() is called, the "New Game Object child will be deleted, which is when this null check comes into play
-				if (childTransform != null && childTransform != GameObject.Find("New Game Object"))
+				if (childTransform != null && childTransform.gameObject != GameObject.Find("New Game Object"))
 				{
 					childTransform.gameObject.GetComponent<Draggable>().enabled = true;
 					childTransform.gameObject.GetComponent<Draggable>().isDraggable = true;
 				}
+			}
+			// Player is out of cards on their own turn: pass it on, so Loser/Draw can end the game
+			if (player1 == false && emptyHand == true)
+			{
+				NextPlayer();
 			}
 		}
 		if (turnPlayer != 1){
@@ -196,7 +201,7 @@ public class GameManager : MonoBehaviour {
 			foreach (Transform childTransform in hand.transform)
 			{
 				//the 1st time Update() is called, the "New Game Object child will be deleted, which is when this null check comes into play
-				if (childTransform != null && childTransform != GameObject.Find("New Game Object"))
+				if (childTransform != null && childTransform.gameObject != GameObject.Find("New Game Object"))
 				{
 					childTransform.gameObject.GetComponent<Draggable>().enabled = true;
 				}

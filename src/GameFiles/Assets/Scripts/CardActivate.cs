@@ -158,7 +158,7 @@ public class CardActivate : MonoBehaviour
             {
                 player1Hand.transform.GetChild(tempRand).GetChild(2).gameObject.SetActive(true);
             }
-            if (mostCards[0] && p1Child > 0) //player1
+            if (mostCards[0] && p1Child > 1) //player1
             {
                 player1Hand.transform.GetChild(tempRand2).GetChild(2).gameObject.SetActive(true);
             }

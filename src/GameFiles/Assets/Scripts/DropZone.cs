@@ -73,7 +73,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
                     {
                         if (handCards != null)
                         {
-                            if (handCards != GameObject.Find("New Game Object"))
+                            if (handCards.gameObject != GameObject.Find("New Game Object"))
                             {
                                 handCards.gameObject.GetComponent<Draggable>().isDraggable = false;
                             }
