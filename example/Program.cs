@@ -183,7 +183,7 @@ public static class Program
     public static string Screen()
     {
         var s = new StringBuilder();
-        s.AppendLine($"-- time {Time.time.ToString("0.0", CultureInfo.InvariantCulture)} s, turn of player {GameObject.Find("GameManager").GetComponent<GameManager>().turnPlayer}");
+        s.AppendLine($"-- time {Time.time.ToString("0.0", CultureInfo.InvariantCulture)} s");
         Transform hand = GameObject.Find("Hand").transform;
         s.AppendLine("hand:");
         for (int i = 0; i < hand.childCount; i++)

@@ -43,7 +43,8 @@ public class GameTests
         Run("wait 0.1");
     }
 
-    static int Outlined(string hand) => Find(hand).Cast<Transform>().Count(c => c.GetChild(2).gameObject.activeSelf);
+    // How many cards of the hand show the part: 0 the highlight, 2 the outline.
+    static int Showing(string hand, int part) => Find(hand).Cast<Transform>().Count(c => c.GetChild(part).gameObject.activeSelf);
 
     [Fact]
     public void DealGivesFiveCardsToEachPlayer()
@@ -78,6 +79,8 @@ public class GameTests
         Run("wait 3.1");
         Assert.Equal(2, Manager.turnPlayer);
     }
+
+    // Card effects when the player plays them.
 
     [Fact]
     public void BlackHoleMakesEachComputerPlayerDiscard()
@@ -158,11 +161,11 @@ public class GameTests
     {
         Load("Radioactive Decay");
         Run("play 1");
-        Assert.All(Others, h => Assert.Equal(2, Outlined(h)));
+        Assert.All(Others, h => Assert.Equal(2, Showing(h, 2)));
         Run("wait 2.6");
         Assert.Equal(4, Cards("Hand"));
         Assert.All(Others, h => Assert.Equal(3, Cards(h)));
-        Assert.All(Others, h => Assert.Equal(0, Outlined(h)));
+        Assert.All(Others, h => Assert.Equal(0, Showing(h, 2)));
     }
 
     [Fact]
@@ -175,6 +178,8 @@ public class GameTests
         Assert.Equal(0, Cards("Hand"));
         Assert.True(Manager.draw.activeSelf);
     }
+
+    // Computer players' turns, turn order and extra turns.
 
     [Fact]
     public void ComputerPlayersPlayInTurnThreeSecondsApart()
@@ -207,6 +212,8 @@ public class GameTests
         Run("wait 3.1");
         Assert.Equal(2, Manager.turnPlayer);
     }
+
+    // End of game.
 
     [Fact]
     public void WinWhenTheComputerPlayersAreOut()
@@ -261,6 +268,8 @@ public class GameTests
         Assert.False(Manager.lose.activeSelf);
     }
 
+    // Menu, scenes, card look and sound.
+
     [Fact]
     public void EscapeShowsTheMenuAndCloseHidesIt()
     {
@@ -291,7 +300,7 @@ public class GameTests
         Run("point 2");
         Assert.Equal(new[] { 1, 1.1f, 1, 1, 1 }, Find("Hand").Cast<Transform>().Select(c => c.localScale.x));
         Run("play 1", "wait 3.1");
-        Assert.Equal(new[] { 0, 5, 0, 0 }, new[] { "Hand" }.Concat(Others).Select(h => Find(h).Cast<Transform>().Count(c => c.GetChild(0).gameObject.activeSelf)));
+        Assert.Equal(new[] { 0, 5, 0, 0 }, new[] { "Hand" }.Concat(Others).Select(h => Showing(h, 0)));
     }
 
     [Fact]
