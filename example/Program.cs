@@ -26,15 +26,15 @@ public static class Program
         }
     }
 
-    // Registers the game scene and loads it, as Unity does on start.
-    public static void Load()
+    // Registers the game scene and loads it, as Unity does on start; built runs once the scene's objects stand.
+    public static void Load(Action built = null)
     {
-        PlayerLoop.AddScene("Game", Build);
+        PlayerLoop.AddScene("Game", () => { Build(); built?.Invoke(); });
         Application.LoadLevel("Game");
         PlayerLoop.Frame();
     }
 
-    public static void Build()
+    static void Build()
     {
         GameObject gm = new GameObject("GameManager");
         GameManager manager = gm.AddComponent<GameManager>();

@@ -20,12 +20,7 @@ public class GameTests
     }
 
     // Loads the Game scene; with a card's name, the Deck's eight card fields point at that prefab before the deal.
-    static void Load(string card = null)
-    {
-        PlayerLoop.AddScene("Game", () => { Program.Build(); if (card != null) Only(card); });
-        Application.LoadLevel("Game");
-        PlayerLoop.Frame();
-    }
+    static void Load(string card = null) => Program.Load(card == null ? null : () => Only(card));
 
     static void Only(string card)
     {
