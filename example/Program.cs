@@ -79,7 +79,8 @@ public static class Program
         return g;
     }
 
-    // A card prefab: the card back has no CardActivate; child 0 is the highlight, child 2 the outline.
+    // A card prefab, draggable as it is drawn; the card back has no CardActivate and is not draggable; child 0 is the
+    // highlight, child 2 the outline.
     static GameObject Card(string name, Transform prefabs, Action<CardActivate> flag)
     {
         GameObject card = Child(name, prefabs, true);
@@ -89,7 +90,7 @@ public static class Program
             card.AddComponent<CanvasGroup>();
             card.AddComponent<LayoutElement>();
         }
-        card.AddComponent<Draggable>();
+        card.AddComponent<Draggable>().isDraggable = flag != null;
         card.AddComponent<GameplayEffects>();
         Child("Highlight", card.transform, false);
         Child("Art", card.transform, true);

@@ -128,6 +128,14 @@ public class GameTests
         Assert.Equal("PLACEHOLDER(Clone)(Clone)", Find("Tabletop").GetChild(3).gameObject.name);
         Run("wait 1");
         Assert.Equal(4, Cards("Hand"));
+
+        // A Cloning right after a Cloning copies nothing, for a computer player and for the player.
+        Load("Cloning");
+        Keep(0, "Player 3 Hand", "Player 4 Hand");
+        Run("play 1", "wait 7");
+        Assert.Equal(2, Cards("Tabletop"));
+        Run("play 1");
+        Assert.Equal(3, Cards("Tabletop"));
     }
 
     [Fact]
@@ -139,6 +147,12 @@ public class GameTests
         Assert.Equal("PLACEHOLDER(Clone)", Find("Tabletop").GetChild(1).gameObject.name);
         Run("wait 1");
         Assert.Equal(5, Cards("Hand"));
+
+        // Turned into a Cloning, it copies nothing.
+        Load("Uncertainty Principle");
+        Only("Cloning");
+        Run("play 1");
+        Assert.Equal(1, Cards("Tabletop"));
     }
 
     [Fact]
@@ -206,6 +220,24 @@ public class GameTests
         Assert.Equal(5, Cards("Tabletop"));
         Run("wait 3.1");
         Assert.Equal(2, Manager.turnPlayer);
+
+        // With no card left for the extra turn, it passes 3 s later.
+        Load("Casimir Effect");
+        Keep(2, "Hand");
+        Keep(0, "Player 3 Hand");
+        Run("play 1");
+        Only("Entanglement");
+        Run("wait 9.2", "play 1", "wait 3.1");
+        Assert.True(Manager.lose.activeSelf);
+
+        // A card drawn on the extra turn can be played on it.
+        Load("Teleportation");
+        Keep(0, "Player 3 Hand");
+        Run("play 1");
+        Only("Entanglement");
+        Run("wait 9.2", "play 1", "wait 1", "play 7");
+        Assert.Equal(6, Cards("Hand"));
+        Assert.Equal(5, Cards("Tabletop"));
     }
 
     // End of game.
@@ -216,6 +248,10 @@ public class GameTests
         Load();
         Keep(0, Others);
         Assert.True(Manager.win.activeSelf);
+
+        // Out of cards after the win is no draw.
+        Keep(0, "Hand");
+        Assert.False(Manager.draw.activeSelf);
     }
 
     [Fact]
@@ -227,6 +263,11 @@ public class GameTests
         Assert.False(Manager.lose.activeSelf);
         Run("wait 3.1");
         Assert.True(Manager.lose.activeSelf);
+
+        // The computer players play on; when they are out too, it is still no draw.
+        Keep(0, Others);
+        Run("wait 3.1");
+        Assert.False(Manager.draw.activeSelf);
     }
 
     [Fact]
@@ -261,6 +302,10 @@ public class GameTests
         Assert.Equal(2, Cards("Hand"));
         Assert.Equal(2, Manager.turnPlayer);
         Assert.False(Manager.lose.activeSelf);
+
+        // With the drawn cards, the turn comes back to the player.
+        Run("wait 9.1");
+        Assert.Equal(1, Manager.turnPlayer);
     }
 
     // Menu, scenes, card look and sound.

@@ -85,6 +85,12 @@ public class EffectsScript : MonoBehaviour {
 
 	public static void Transform(GameObject self, GameObject target)
 	{
+        // A copy of a Cloning card would clone again, from behind the card being played
+        if (target.GetComponent<CardActivate>().cloning)
+        {
+            return;
+        }
+
         // Creates card instance of target 
         GameObject cardInstance = Instantiate(target);
 
@@ -323,7 +329,11 @@ public class EffectsScript : MonoBehaviour {
 
 	public void EnemyTransform(int turnPlayer, GameObject target, GameObject cardBack)
 	{
-        EnemyActivateCards(turnPlayer, target, cardBack, false);
+        // A copy of a Cloning card would clone again, without end
+        if (!target.GetComponent<CardActivate>().cloning)
+        {
+            EnemyActivateCards(turnPlayer, target, cardBack, false);
+        }
         
 
     }

@@ -120,6 +120,10 @@ public class GameManager : MonoBehaviour {
 		{
 			emptyHand = true;
 		}
+		else
+		{
+			emptyHand = false;
+		}
 
 		nextCard = GetComponent<Deck>().nextRandCard;
 
@@ -143,6 +147,11 @@ public class GameManager : MonoBehaviour {
 			{
 				NextPlayer();
 			}
+		}
+		// Player is out of cards on an extra turn and drew none in 3 s: pass it on
+		if (turnPlayer == 1 && player1HavingExtraTurn && playedSecondCard == false && player1 == false && emptyHand == true && Time.time > timer)
+		{
+			NextPlayer();
 		}
 		if (turnPlayer != 1){
 			player1HavingExtraTurn = false;
@@ -263,7 +272,7 @@ public class GameManager : MonoBehaviour {
 			turnPlayer = 4;
 			lose.SetActive(true);
 		}
-		else {
+		else if (win.activeSelf == false && lose.activeSelf == false) { // a game already won or lost is no draw
 			draw.SetActive(true);
 		}
 
@@ -425,7 +434,7 @@ public class GameManager : MonoBehaviour {
 			} else if (loser == true)
 			{
 				lose.SetActive(true);
-			} else if (tie == true)
+			} else if (tie == true && win.activeSelf == false && lose.activeSelf == false) // a game already won or lost is no draw
 			{
 				draw.SetActive(true);
 			}
