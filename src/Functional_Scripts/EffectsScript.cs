@@ -230,8 +230,8 @@ public class EffectsScript : MonoBehaviour {
 		else if (nextCard.GetComponent<CardActivate>().cloning)
 		{
 			GameObject.Find("GameManager").GetComponent<Deck>().NextCard();
-			GameObject previousCardplayed = GameObject.Find("Tabletop");
-			EnemyTransform(turnPlayer, previousCardplayed.transform.GetChild(previousCardplayed.transform.childCount-2).gameObject, cardBack);
+			GameObject tabletop = GameObject.Find("Tabletop");
+			EnemyTransform(turnPlayer, tabletop.transform.GetChild(tabletop.transform.childCount-2).gameObject, cardBack);
 		}
 
 		else if (nextCard.GetComponent<CardActivate>().entanglement)

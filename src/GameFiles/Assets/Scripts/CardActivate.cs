@@ -67,11 +67,11 @@ public class CardActivate : MonoBehaviour
         //Cloning logic
         else if (cloning) // Copies the effect of whatever card was played before. If the most previous card is a copy...
         {
-            GameObject tabletop1 = GameObject.Find("Tabletop");
-            int primary1 = tabletop1.transform.childCount;
-            if (primary1 >= 3)
+            GameObject tabletop = GameObject.Find("Tabletop");
+            int tabletopChildren = tabletop.transform.childCount;
+            if (tabletopChildren >= 3)
             {
-                EffectsScript.Transform(gameObject, tabletop1.transform.GetChild(primary1 - 2).gameObject);
+                EffectsScript.Transform(gameObject, tabletop.transform.GetChild(tabletopChildren - 2).gameObject);
             }
         }
         //-----------------------------------
