@@ -9,7 +9,7 @@ public class EffectsScript : MonoBehaviour {
 		GameObject.Find("GameManager").GetComponent<GameManager>().CardDrawAnimation();
 
 		GameObject cardInstance = Instantiate(nextCard);
-		GameObject Sound = Instantiate(GameObject.Find("GameManager").GetComponent<GameManager>().drawSound);
+		Instantiate(GameObject.Find("GameManager").GetComponent<GameManager>().drawSound);
 
 		cardInstance.transform.SetParent(GameObject.Find("Hand").transform);
 
@@ -122,7 +122,7 @@ public class EffectsScript : MonoBehaviour {
 
 	public void EnemyActivateCards(int turnPlayer, GameObject nextCard, GameObject cardBack, bool notClone)
 	{
-		GameObject Sound = Instantiate(GameObject.Find("GameManager").GetComponent<GameManager>().drawSound);
+		Instantiate(GameObject.Find("GameManager").GetComponent<GameManager>().drawSound);
 
 		if (turnPlayer == 2)
 		{
@@ -299,7 +299,7 @@ public class EffectsScript : MonoBehaviour {
             }
 
 
-            GameObject Sound = Instantiate(GameObject.Find("GameManager").GetComponent<GameManager>().drawSound);
+            Instantiate(GameObject.Find("GameManager").GetComponent<GameManager>().drawSound);
 
             Discard(2, nextCard.GetComponent<CardActivate>().tempRand, nextCard.GetComponent<CardActivate>().tempRand2, activePlayer[0], activePlayer[1], activePlayer[2], activePlayer[3]);
 

@@ -20,7 +20,7 @@ public class GameplayEffects : MonoBehaviour {
 	public void CardZoom()
     {
 		
-        if(GetComponent<Draggable>().mouseOver && transform.parent.gameObject == GameObject.Find("Hand").gameObject)
+        if(GetComponent<Draggable>().mouseOver && transform.parent.gameObject == GameObject.Find("Hand"))
 		{
 			transform.localScale = new Vector3 (scaleSize, scaleSize, 0);
 		}
